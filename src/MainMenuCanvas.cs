@@ -21,7 +21,7 @@ public class MainMenuCanvas : MonoBehaviour
     private RateNagDialogBehaviour _rateNagDialog;
     private MenuShootingStarBehaviour _shootingStartLeft;
     private MenuShootingStarBehaviour _shootingStartRight;
-    private AdManager _adManager;
+    private AdBehaviour _adManager;
 
     void Start()
     {
