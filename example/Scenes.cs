@@ -118,7 +118,7 @@ public static class Scenes
         game.CoinColumns = new GameObject[14];
         for (int i = 0; i < game.CoinColumns.Length; i++)
         {
-            var column = Make("CoinColumn" + (i + 1), null, true, (i < 7 ? -2.1f : 0.3f) + 0.3f * (i % 7), 0.5f);
+            var column = game.CoinColumns[i] = Make("CoinColumn" + (i + 1), null, true, (i < 7 ? -2.1f : 0.3f) + 0.3f * (i % 7), 0.5f);
             var behaviour = column.AddComponent<CoinColumnBehaviour>();
             behaviour.CoinPrefab = game.CoinPrefab;
             behaviour.Coins = MakeStack(column, 12);

@@ -108,6 +108,7 @@ public class CoinColumnReturnBehaviour : MonoBehaviour {
         CoinColumnTop.transform.localPosition = new Vector3(0, GetCurrentTopPosition(_currentCountPublic), 0);
     }
     public void Reset() {
+        _isAnimating = false;
         foreach (var ob in Coins) {
             ob.SetActive(false);
             ob.transform.localPosition = new Vector3(0, 0, 0);
@@ -118,5 +119,6 @@ public class CoinColumnReturnBehaviour : MonoBehaviour {
         _currentDelayTime = 0;
         _currentLerpTime = 0;
         CoinColumnTop.transform.localPosition = new Vector3(0, TopPosition, 0);
+        _currentCoin = Coins[_currentCount - 1];
     }
 }

@@ -167,6 +167,7 @@ public class GameBehaviour : MonoBehaviour, ISoundPlayer {
         BottomSensor.GetComponent<BottomSensorBehaviour>().Initialize(this);
 
         _audioSource = GetComponent<AudioSource>();
+        _audioSource.mute = !AppSettings.Sound;
 
         _force = Force.GetComponent<ForceBehaviour>();
         _force.UseTheForce += _force_UseTheForce;
@@ -303,9 +304,8 @@ public class GameBehaviour : MonoBehaviour, ISoundPlayer {
                     bool foundNew = false;
                     int rndIndex = 0;
                     while (!foundNew) {
-                        // Range(0, 4) excludes 4, so the fifth diode never turns green. The loop
-                        // ends once it draws an index other than the hit slot.
-                        rndIndex = UnityEngine.Random.Range(0, 4);
+                        // The loop ends once it draws an index other than the hit slot.
+                        rndIndex = UnityEngine.Random.Range(0, 5);
                         if (rndIndex != slotDiodeIndex) {
                             foundNew = true;
                         }
@@ -455,8 +455,8 @@ public class GameBehaviour : MonoBehaviour, ISoundPlayer {
         Reset();
     }
     /// <summary>
-    /// The score, coin count, all columns and diodes are reset. The finishing state and coins
-    /// already on the board are left as they are.
+    /// The score, coin count, finishing state, all columns and diodes are reset. Coins already on
+    /// the board are left as they are.
     /// </summary>
     private void Reset() {
         _scorePanel.Reset();
@@ -468,6 +468,8 @@ public class GameBehaviour : MonoBehaviour, ISoundPlayer {
             d.Reset();
         }
         _force.SetDisabled(false);
+        _isFinishing = false;
+        _currentFinishingTime = 0;
     }
     private void ResetAllCoinColumns() {
         foreach (var coinColumn in _coinColumns) {

@@ -54,6 +54,7 @@ public class MainMenuCanvas : MonoBehaviour
             DontDestroyOnLoad(adMail);
         }
 
+        MessageNag();
         RateNag();
     }
 
@@ -93,9 +94,7 @@ public class MainMenuCanvas : MonoBehaviour
 
     void Update()
     {
-        // This uses GetKey, not GetKeyDown. Holding Escape quits on any frame where no dialog is
-        // open, including the frame right after a dialog closes on the same press.
-        if (!IsDialogOpen() && Input.GetKey(KeyCode.Escape))
+        if (!IsDialogOpen() && Input.GetKeyDown(KeyCode.Escape))
         {
             Application.Quit();
         }

@@ -69,6 +69,7 @@ public class TimeCoinsPanelBehaviour : MonoBehaviour {
     public void SetCount(int count)
     {
         _hasUsedCoins = false;
+        _timeRunning = false;
         _currentCount = count;
         UpdateUI();
     }
@@ -87,6 +88,7 @@ public class TimeCoinsPanelBehaviour : MonoBehaviour {
     {
         _hasUsedCoins = true;
         _currentCount--;
+        _timeRunning = _timeRunning && _currentCount > 0;
         UpdateUI();
         return _currentCount > 0;
     }
