@@ -54,7 +54,7 @@ public static class Host
                     Engine.Frame();
                     Engine.Frames(words.Length > 2 ? Number(words[2]) : 0.1f);
                     Engine.ReleaseMouse();
-                    Engine.Frame();
+                    Engine.Frames(2 / 60f);
                     break;
                 case "key":
                     var key = Enum.Parse<KeyCode>(words[1]);

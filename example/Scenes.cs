@@ -184,6 +184,7 @@ public static class Scenes
         score.TextShadow = MakeText("ScoreShadow", score.gameObject, "0");
         score.Pluss = MakeText("ScorePluss", score.gameObject, "+");
         var time = Make("TimeBar").AddComponent<TimeBehaviour>();
+        time.TimeFinished += (sender, e) => Engine.Log("time finished");
         time.Foreground = new GameObject("TimeForeground", typeof(RectTransform));
         time.Foreground.transform.parent = time.transform;
         time.ForegroundDisabled = Make("TimeDisabled", time.gameObject, false);
