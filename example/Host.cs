@@ -78,7 +78,7 @@ public static class Host
                     break;
             }
         }
-        catch (Exception ex) when (ex is IndexOutOfRangeException || ex is ArgumentException || ex is InvalidOperationException)
+        catch (Exception ex)
         {
             Engine.Log("cannot " + line + ": " + ex.Message);
         }
