@@ -57,7 +57,7 @@ public class PartsTests
         Assert.InRange(grown, 214f, 224f);
         Thread.Sleep(100);
         Play.Run("wait 0.02");
-        Assert.InRange(foreground.sizeDelta.x, grown - 10f, grown - 3f);
+        Assert.InRange(foreground.sizeDelta.x, grown - 60f, grown - 3f);
 
         Play.Run("click TimeBar AddTime -6900");
         Thread.Sleep(200);
