@@ -52,6 +52,7 @@ public class AdBehaviour : MonoBehaviour
             if (_interestial.IsLoaded())
             {
                 _interestial.Show();
+                this.LoadInterestial();
             }
         }
         else

@@ -225,12 +225,12 @@ public class MenuTests
             ads.ShowBannerWithReload();
             Assert.Equal(call == 10 ? 1 : 0, Play.Count("banner loaded"));
         }
-        for (int call = 1; call <= 30; call++)
+        for (int call = 1; call <= 60; call++)
         {
             ads.ShowWithReload();
-            Assert.Equal(call == 30 ? 1 : 0, Play.Count("interstitial shown"));
+            Assert.Equal(call / 30, Play.Count("interstitial shown"));
         }
-        Assert.Equal(10 + 29, Play.Count("banner shown"));
+        Assert.Equal(10 + 58, Play.Count("banner shown"));
     }
 
     [Fact]
