@@ -60,7 +60,6 @@ public static class Host
                     var key = Enum.Parse<KeyCode>(words[1]);
                     Engine.PressKey(key);
                     Engine.Frames(0.05f);
-                    Engine.ReleaseKey(key);
                     Engine.Frame();
                     break;
                 case "hit":

@@ -87,13 +87,7 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key)
         {
-            Input.held.Add(key);
             Input.down.Add(key);
-        }
-
-        public static void ReleaseKey(KeyCode key)
-        {
-            Input.held.Remove(key);
         }
 
         public static void PressMouse(Vector3 screenPosition)

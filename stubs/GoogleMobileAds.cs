@@ -29,8 +29,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
     /// <summary>A banner shows once loaded.</summary>
