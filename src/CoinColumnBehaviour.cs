@@ -44,7 +44,7 @@ public class CoinColumnBehaviour : MonoBehaviour {
         if (_currentCount < 12) {
             _currentCoin.SetActive(false);
             _currentCount++;
-            _currentCountPublic = _currentCount;
+            _currentCountPublic++;
             _currentCoin = Coins[_currentCount - 1];
             _currentCoin.SetActive(true);
             Destroy(e.Coin);

@@ -38,7 +38,7 @@ public class CoinColumnReturnBehaviour : MonoBehaviour {
         if (_currentCount < 4) {
             _currentCoin.SetActive(false);
             _currentCount++;
-            _currentCountPublic = _currentCount;
+            _currentCountPublic++;
             _currentCoin = Coins[_currentCount - 1];
             _currentCoin.SetActive(true);
             Destroy(e.Coin);

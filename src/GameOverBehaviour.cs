@@ -98,6 +98,7 @@ public class GameOverBehaviour : MonoBehaviour
         // not also dismiss this screen.
         _closeDisabledCounter = 30;
         _animateScorePostedWaitCounter = 0;
+        _isAnimatingScorePosted = false;
         ScorePostedPanel.transform.localPosition = new Vector3(0, ScorePostPanelBottom, 0);
         var isHighscore = false;
         _score = score;
@@ -134,6 +135,7 @@ public class GameOverBehaviour : MonoBehaviour
             Action<bool> authCallback = (success) =>
             {
                 SignInPanel.gameObject.SetActive(!Social.localUser.authenticated);
+                _signInText.text = "Sign in to post scores";
                 if (Social.localUser.authenticated)
                 {
                     // After a late sign-in, the score kept from ShowGameOver is posted again, but
@@ -149,9 +151,6 @@ public class GameOverBehaviour : MonoBehaviour
                             }
                         });
                     }
-                    // The prompt text is restored only after a successful sign-in. On failure the
-                    // panel stays visible with "Signing in...".
-                    _signInText.text = "Sign in to post scores";
                 }
             };
             Social.localUser.Authenticate(authCallback);
